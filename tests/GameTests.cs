@@ -230,7 +230,9 @@ public class GameTests
     public void HpOfExactlyZeroLeavesAUnitAliveAndADeadPrisonerPays() {
         ToFight("drag 0 Blue", "drag 2 Red");
         Combatant prisoner = Unit("Red", 0);
-        Unit("Blue", 0).dice = 0;
+        Combatant knight = Unit("Blue", 0);
+        knight.dice = 0;
+        knight.critChance = 0;
         prisoner.dice = 0;
         for (int frame = 0; frame < 2000 && prisoner.GetComponent<SpriteRenderer>().color.g > 0; frame++) {
             Play("wait 0.02");
