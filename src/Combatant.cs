@@ -72,7 +72,7 @@ public class Combatant : MonoBehaviour
     void attack() {
         // newEnemy returns null once the enemy team is empty, and that also marks the enemy team
         // allDead.
-        if (target == null) {
+        if (target == null || target.isDead) {
             newEnemy();
         }
 

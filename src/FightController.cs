@@ -89,6 +89,7 @@ public class FightController : MonoBehaviour
         GameController.increaseRound();
         // The round is increased before this check, so winning round 9 returns to the main menu.
         if (GameController.getRound() >= 10) {
+            GameController.resetGame();
             SceneManager.LoadScene("Main_Menu");
         }
         else {

@@ -35,6 +35,14 @@ public static class GameController
     }
 
     /// <summary>
+    /// Called when a game ends, so the next one starts at round 1 with no reputation.
+    /// </summary>
+    public static void resetGame() {
+        Reputation = 0;
+        Round = 1;
+    }
+
+    /// <summary>
     /// Stays null until buildTeams stores a team.
     /// </summary>
     public static List<int> getBlueTeam() {

@@ -181,6 +181,9 @@ public class GameTests
         ToFight("drag 0 Blue", "drag 1 Red");
         Play("wait 60");
         Assert.Equal("Main_Menu", SceneManager.sceneName);
+        Play("press MainMenu startGame");
+        Assert.Equal("0", Get<TeamController>("TeamController").repText.text);
+        Assert.Equal("1", Get<TeamController>("TeamController").roundText.text);
     }
 
     [Fact]
@@ -227,12 +230,13 @@ public class GameTests
     }
 
     [Fact]
-    public void HpOfExactlyZeroLeavesAUnitAliveAndADeadPrisonerPays() {
-        ToFight("drag 0 Blue", "drag 2 Red");
+    public void HpOfExactlyZeroLeavesAUnitAliveAndADeadPrisonerPaysOnce() {
+        ToFight("drag 0 Blue", "drag 0 Blue", "drag 2 Red");
         Combatant prisoner = Unit("Red", 0);
-        Combatant knight = Unit("Blue", 0);
-        knight.dice = 0;
-        knight.critChance = 0;
+        foreach (Combatant knight in new[] { Unit("Blue", 0), Unit("Blue", 1) }) {
+            knight.dice = 0;
+            knight.critChance = 0;
+        }
         prisoner.dice = 0;
         for (int frame = 0; frame < 2000 && prisoner.GetComponent<SpriteRenderer>().color.g > 0; frame++) {
             Play("wait 0.02");
@@ -241,6 +245,7 @@ public class GameTests
         Play("wait 1.1");
         Assert.True(prisoner.isDead);
         Play("wait 1.1");
-        Assert.Equal(Math.Pow(1.9 + 5 / 6.0, 2) / 1.9 + 10, GameController.getReputation(), 3);
+        Assert.Equal(2, output.ToString().Split("MURDER").Length);
+        Assert.Equal(Math.Pow(3.8 + 5 / 6.0, 2) / 3.8 + 10, GameController.getReputation(), 3);
     }
 }
