@@ -49,12 +49,12 @@ public class Team : MonoBehaviour
     /// allDead and returns null.
     /// </summary>
     public Combatant getRandomCombatant() {
-        bool notFound = false;
+        bool found = false;
         Combatant target = null;
 
         // The loop ends because every dead draw shrinks the list until a living unit or an empty
         // list remains.
-        while (!notFound) {
+        while (!found) {
             if (combatants.Count == 0) {
                 allDead = true;
                 return null;
@@ -67,7 +67,7 @@ public class Team : MonoBehaviour
                 }
                 else
                 {
-                    notFound = true;
+                    found = true;
                 }
             }
         }
