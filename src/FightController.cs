@@ -85,7 +85,7 @@ public class FightController : MonoBehaviour
     }
 
     public void victory(bool isBlue) {
-        GameController.setReputation(reputation(isBlue));
+        GameController.addReputation(reputation(isBlue));
         GameController.increaseRound();
         // The round is increased before this check, so winning round 9 returns to the main menu.
         if (GameController.getRound() >= 10) {

@@ -19,10 +19,7 @@ public static class GameController
         return Reputation;
     }
 
-    /// <summary>
-    /// Adds to the running total rather than replacing it.
-    /// </summary>
-    public static void setReputation(float newRep) {
+    public static void addReputation(float newRep) {
         Reputation += newRep;
     }
 

@@ -83,20 +83,20 @@ public class GameTests
         Assert.Equal(new[] { 2, 2, 2, 0 }, Stock());
         Assert.Equal(Color.grey, Get<Image>("Dummy").color);
         Assert.Equal(Color.white, Get<Image>("Knight").color);
-        GameController.setReputation(65.5f);
+        GameController.addReputation(65.5f);
         GameController.increaseRound();
         Play("press TeamController MainMenu", "press MainMenu startGame");
         Assert.Equal("65", Get<TeamController>("TeamController").repText.text);
         Assert.Equal("2", Get<TeamController>("TeamController").roundText.text);
         Assert.Equal(new[] { 5, 5, 5, 4 }, Stock());
-        GameController.setReputation(40);
+        GameController.addReputation(40);
         Play("press TeamController MainMenu", "press MainMenu startGame");
         Assert.Equal(new[] { 6, 6, 6, 6 }, Stock());
     }
 
     [Fact]
     public void DraggedUnitsLandInAZoneOfAtMostEight() {
-        GameController.setReputation(100);
+        GameController.addReputation(100);
         Play("press MainMenu startGame", "drag 0 Blue", "drag 0 none");
         Transform blue = GameObject.Find("Blue").transform;
         Assert.Equal(0, blue.GetChild(0).GetComponent<UnitToken>().unitID);
@@ -157,7 +157,7 @@ public class GameTests
 
     [Fact]
     public void TheWeakerWinnerEarnsReputationAndTheRoundGoesOn() {
-        GameController.setReputation(20);
+        GameController.addReputation(20);
         FightController fight = ToFight("drag 0 Blue", "drag 2 Blue", "drag 3 Red");
         Assert.Contains("FINISHED LOADING", output.ToString());
         Assert.Equal(1.9 + 50 / 60.0, fight.bluePower, 4);
