@@ -41,18 +41,18 @@ public class TeamController : MonoBehaviour
         foreach (GameObject s in storeObjects) {
             GameObject newStoreObject = Instantiate(s);
             newStoreObject.transform.SetParent(store.transform);
-            ShopUnit token = newStoreObject.GetComponent<ShopUnit>();
+            ShopUnit shopUnit = newStoreObject.GetComponent<ShopUnit>();
 
-            int minimumReputation = token.minimumReputation;
+            int minimumReputation = shopUnit.minimumReputation;
             if (minimumReputation <= rep)
             {
                 // One more unit per 20 reputation above the minimum, starting at 2 and capped at
                 // maxOfEachUnit. Rep 65 with minimum 20 gives 45 / 20 = 2, plus 2, so 4.
                 int quan = Mathf.Min(((int)((rep - minimumReputation) / 20)) + 2, maxOfEachUnit);
-                token.setQuantity(quan);
+                shopUnit.setQuantity(quan);
             }
             else {
-                token.setQuantity(0);
+                shopUnit.setQuantity(0);
             }
         }
 
