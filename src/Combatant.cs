@@ -70,8 +70,8 @@ public class Combatant : MonoBehaviour
     }
 
     void attack() {
-        // newEnemy returns null once the enemy team is empty, and that also marks the enemy team
-        // allDead.
+        // newEnemy leaves target null once the enemy team is empty, and that also marks the enemy
+        // team allDead.
         if (target == null || target.isDead) {
             newEnemy();
         }
