@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -15,9 +14,9 @@ public class GameTests
     readonly StringWriter output = new StringWriter();
 
     public GameTests() {
-        foreach ((string field, object value) in new (string, object)[] { ("blueTeam", null), ("redTeam", null), ("Reputation", 0f), ("Round", 1) }) {
-            typeof(GameController).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
-        }
+        GameController.resetGame();
+        GameController.setBlueTeam(null);
+        GameController.setRedTeam(null);
         Time.timeScale = 1;
         Application.quitting = false;
         Console.SetOut(output);
